@@ -14,7 +14,7 @@ check()
     if [ "$2" == "$3" ]; then pass=$((pass + 1)); else fail=$((fail + 1)); printf 'FAIL %s\nwanted:\n%s\ngot:\n%s\n' "$1" "$2" "$3"; fi
 }
 
-install()
+new_install()
 {
     d=$(mktemp -d)
     dirs+=("$d")
@@ -27,7 +27,7 @@ lines()
     printf '%s\n' "$@"
 }
 
-# The box titled $1 shows when the launcher $2 starts, and the launcher is ended by its pid.
+# The box titled $1 shows when the command after it starts, and the launcher is ended by its pid.
 box()
 {
     local title=$1 result=missing
@@ -40,7 +40,7 @@ box()
     check "box $title" shown $result
 }
 
-install
+new_install
 mkdir "$d/lib" "$d/bin"
 cp $stand/net48/MPrinter.exe "$d/lib"
 cp $stand/net48/MPrinter.exe "$d/bin"
@@ -48,12 +48,12 @@ check "lib/ over bin/" "$(lines MPrinter.exe "$d/lib" "My File.pdf" -p)" "$(mono
 rm "$d/lib/MPrinter.exe"
 check "bin/ fallback" "$(lines MPrinter.exe "$d/bin" "My File.pdf" -p)" "$(mono "$d/MPrinterLauncher.exe" "My File.pdf" "" -p 2>&1)"
 
-install
+new_install
 cp $stand/net10.0/MPrinter.dll $stand/net10.0/MPrinter.runtimeconfig.json "$d"
 check "dll through dotnet" "$(lines MPrinter.dll "$d" "My File.pdf" -p)" "$(mono "$d/MPrinterLauncher.exe" "My File.pdf" -p 2>&1)"
 dll=$d
 
-install
+new_install
 mkdir "$d/lib"
 cp $stand/net48/MPrinter.exe "$d/lib/unins000.exe"
 check "unins000 in lib/" "$(lines unins000.exe "$d/lib" /SILENT /NORESTART)" "$(mono "$d/MPrinterUninstaller.exe" /SILENT /NORESTART 2>&1)"
@@ -63,7 +63,7 @@ check "unins000 at the root" "$(lines unins000.exe "$d" /SILENT)" "$(mono "$d/MP
 coproc XVFB { Xvfb -displayfd 1 -nolisten tcp 2>/dev/null; }
 read -r n <&"${XVFB[0]}"
 export DISPLAY=:$n
-install
+new_install
 box "MPrinter Launcher" mono "$d/MPrinterLauncher.exe"
 box "MPrinter" env PATH=/nonexistent "$(command -v mono)" "$dll/MPrinterLauncher.exe"
 box "MPrinter Uninstaller" mono "$d/MPrinterUninstaller.exe"
