@@ -37,7 +37,8 @@ internal static class UninstallerProgram
                 };
                 if (args != null && args.Length > 0)
                 {
-                    psi.Arguments = string.Join(" ", args);
+                    // An argument with a space is wrapped in quotes so that it reaches the uninstaller whole.
+                    psi.Arguments = string.Join(" ", Array.ConvertAll(args, arg => arg.Contains(" ") ? "\"" + arg + "\"" : arg));
                 }
                 // The launcher does not wait for the uninstaller; Main returns right after
                 // starting it.
