@@ -15,19 +15,19 @@ internal static class Program
             string formattedArgs = FormatArguments(args);
 
             // 1. Tìm MPrinter.exe trong lib/ hoặc bin/
-            string exePath = System.IO.Path.Combine(rootDir, "lib", "MPrinter.exe");
-            if (!System.IO.File.Exists(exePath))
+            string exePath = Path.Combine(rootDir, "lib", "MPrinter.exe");
+            if (!File.Exists(exePath))
             {
                 // The lib folder wins when both folders hold the executable.
-                exePath = System.IO.Path.Combine(rootDir, "bin", "MPrinter.exe");
+                exePath = Path.Combine(rootDir, "bin", "MPrinter.exe");
             }
 
-            if (System.IO.File.Exists(exePath))
+            if (File.Exists(exePath))
             {
                 ProcessStartInfo startInfo = new ProcessStartInfo
                 {
                     FileName = exePath,
-                    WorkingDirectory = System.IO.Path.GetDirectoryName(exePath) ?? rootDir,
+                    WorkingDirectory = Path.GetDirectoryName(exePath) ?? rootDir,
                     UseShellExecute = true
                 };
                 if (!string.IsNullOrEmpty(formattedArgs))
@@ -40,11 +40,11 @@ internal static class Program
             }
 
             // 2. Nếu chỉ có MPrinter.dll, chạy qua dotnet
-            string dllPath = System.IO.Path.Combine(rootDir, "MPrinter.dll");
-            if (System.IO.File.Exists(dllPath))
+            string dllPath = Path.Combine(rootDir, "MPrinter.dll");
+            if (File.Exists(dllPath))
             {
                 string dotnetPath = @"C:\Program Files\dotnet\dotnet.exe";
-                if (!System.IO.File.Exists(dotnetPath))
+                if (!File.Exists(dotnetPath))
                 {
                     // If the default install path is missing, the bare name is left for the shell
                     // to resolve through PATH; a failure there surfaces in the catch below.
